@@ -1,0 +1,150 @@
+using System.Collections.Generic;
+using Pathfinding;
+using UnityEngine;
+
+/// <summary>
+/// The board, built the way the engine loads a scene: each object inactive, its components added and
+/// their fields set, then activated. Prefabs stay inactive. Art and sound are blank placeholders.
+/// </summary>
+public class Board
+{
+    public Camera camera;
+    public Creep lightCastle, darkCastle;
+    public CreepSpawner lightSpawner, darkSpawner;
+    public Creep meleePrefab;
+    public HunterCreep hunterPrefab;
+    public Hero hero;
+    public Animator heroAnimator;
+    public ArmorStatusLogic armor;
+    public StrengthStatusLogic strength;
+    public HealOnKillStatusLogic healOnKill;
+    public RevivalStatusLogic revival;
+
+    public static Board Load()
+    {
+        var board = new Board();
+        board.armor = new ArmorStatusLogic();
+        board.strength = new StrengthStatusLogic { antiStatus = board.armor };
+        board.healOnKill = new HealOnKillStatusLogic();
+        board.revival = new RevivalStatusLogic { endsOnTrigger = true };
+
+        var cameraObject = Inactive("Main Camera", Vector3.zero);
+        board.camera = cameraObject.AddComponent<Camera>();
+        board.camera.orthographic = true;
+        cameraObject.SetActive(true);
+        var borderline = Inactive("Borderline", Vector3.zero);
+        borderline.AddComponent<BorderlineController>();
+        borderline.SetActive(true);
+        var cheats = Inactive("Cheat Tool", Vector3.zero);
+        cheats.AddComponent<CheatTool>();
+        cheats.SetActive(true);
+
+        foreach (var isDark in new[] { false, true })
+        {
+            var castleData = Data(isDark, 100, 0, 5, new AttackData { damage = 1 });
+            castleData.targetType = CreepData.TargetType.Base;
+            var castle = MakeCreep<Creep, MeleeAttackBehaviour>("Castle", castleData, new Vector3(isDark ? 15 : -15, 0));
+            castle.gameObject.SetActive(true);
+            if (isDark)
+                board.darkCastle = castle;
+            else
+                board.lightCastle = castle;
+        }
+
+        var meleeData = Data(false, 10, 1.5f, 2, new AttackData { damage = 2, range = .3f, statusToApply = new List<StatusLogic> { board.strength } });
+        meleeData.initialStatuses = new List<StatusLogic> { board.armor, board.revival };
+        board.meleePrefab = MakeCreep<Creep, MeleeAttackBehaviour>("Melee", meleeData, Vector3.zero);
+        board.lightSpawner = MakeSpawner(board.meleePrefab, new Vector3(-13, 0), 2, 2);
+
+        var hunterData = Data(true, 8, 1.2f, 3, new AttackData { damage = 2, range = 3, cooldown = 1.5f, reach = AttackData.Reach.All, statusToApply = new List<StatusLogic> { board.armor } });
+        hunterData.initialStatuses = new List<StatusLogic> { board.strength, board.healOnKill };
+        board.hunterPrefab = MakeCreep<HunterCreep, ProjectileAttackBehaviour>("Hunter", hunterData, Vector3.zero);
+        var shooter = board.hunterPrefab.GetComponent<ProjectileAttackBehaviour>();
+        shooter.spawnPoint = Child("Muzzle", board.hunterPrefab.gameObject, new Vector3(0, .4f)).transform;
+        shooter.damageArea = .7f;
+        var projectile = Inactive("Projectile", Vector3.zero);
+        shooter.projectilePrefab = projectile.AddComponent<Projectile>();
+        Engine.SetField(shooter.projectilePrefab, "view", Child("View", projectile, Vector3.zero).transform);
+        Engine.SetField(shooter.projectilePrefab, "hitEffect", Inactive("Hit", Vector3.zero));
+        Engine.SetField(shooter.projectilePrefab, "arc", 1f);
+        board.darkSpawner = MakeSpawner(board.hunterPrefab, new Vector3(13, 0), 1.5f, 1);
+
+        var heroObject = Inactive("Hero", new Vector3(-2, -2));
+        board.hero = heroObject.AddComponent<Hero>();
+        heroObject.AddComponent<MeleeAttackBehaviour>();
+        var view = heroObject.AddComponent<TemporaryHeroView>();
+        board.heroAnimator = heroObject.AddComponent<Animator>();
+        Engine.SetField(view, "animator", board.heroAnimator);
+        Engine.SetField(view, "spriteRendererLight", heroObject.AddComponent<SpriteRenderer>());
+        Engine.SetField(view, "spriteRendererDark", heroObject.AddComponent<SpriteRenderer>());
+        Engine.SetField(board.hero, "view", view);
+        Engine.SetField(board.hero, "input", heroObject.AddComponent<HeroInput>());
+        var heroData = Data(false, 1, 3, 0, new AttackData { damage = 3, statusToApply = new List<StatusLogic> { board.armor } });
+        heroData.initialStatuses = new List<StatusLogic> { board.strength };
+        Engine.SetField(board.hero, "moveAndAttackData", heroData);
+        heroObject.SetActive(true);
+        return board;
+    }
+
+    /// <summary>
+    /// Creep data with an upgrade for level 2 and above: twice the health, one more damage.
+    /// </summary>
+    private static CreepData Data(bool isDark, int health, float speed, int score, AttackData attack)
+    {
+        var upgradeAttack = new AttackData { damage = attack.damage + 1, range = attack.range, cooldown = attack.cooldown, reach = attack.reach, statusToApply = attack.statusToApply };
+        var upgrade = new CreepData { isDark = isDark, health = health * 2, speed = speed, score = score * 2, attackData = upgradeAttack };
+        return new CreepData { isDark = isDark, health = health, speed = speed, score = score, attackData = attack, upgrade = upgrade };
+    }
+
+    /// <summary>
+    /// An inactive creep with what every creep has: collider, mover, animator, attack, a Head, and a
+    /// sound child with its AudioSource and blank clips.
+    /// </summary>
+    private static T MakeCreep<T, TAttack>(string name, CreepData data, Vector3 position) where T : Creep, new() where TAttack : AttackBehaviour, new()
+    {
+        var creepObject = Inactive(name, position);
+        creepObject.AddComponent<CircleCollider2D>().radius = .3f;
+        creepObject.AddComponent<StraightLineAI>();
+        creepObject.AddComponent<TAttack>();
+        var creep = creepObject.AddComponent<T>();
+        Engine.SetField(creep, "data", data);
+        Engine.SetField(creep, "animator", creepObject.AddComponent<Animator>());
+        Engine.SetField(creep, "head", Child("Head", creepObject, new Vector3(0, .3f)).transform);
+        var sound = Child("Sound", creepObject, Vector3.zero);
+        var sfx = sound.AddComponent<CreepSfx>();
+        Engine.SetField(sfx, "audioSource", sound.AddComponent<AudioSource>());
+        Engine.SetField(sfx, "attackClip", new AudioClip());
+        Engine.SetField(sfx, "deathClip", new AudioClip());
+        return creep;
+    }
+
+    private static CreepSpawner MakeSpawner(Creep prefab, Vector3 position, float interval, int amount)
+    {
+        var spawnerObject = Inactive(prefab.gameObject.name + " Spawner", position);
+        var spawner = spawnerObject.AddComponent<CreepSpawner>();
+        spawner.spawnArea = spawnerObject.AddComponent<BoxCollider2D>();
+        spawner.spawnArea.size = new Vector2(2, 6);
+        spawner.creepPrefab = prefab;
+        spawner.spawnInterval = interval;
+        spawner.amount = amount;
+        spawner.initialSpawnLevel = 1;
+        spawnerObject.SetActive(true);
+        return spawner;
+    }
+
+    private static GameObject Inactive(string name, Vector3 position)
+    {
+        var gameObject = new GameObject(name);
+        gameObject.SetActive(false);
+        gameObject.transform.position = position;
+        return gameObject;
+    }
+
+    private static GameObject Child(string name, GameObject parent, Vector3 localPosition)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform);
+        child.transform.localPosition = localPosition;
+        return child;
+    }
+}
