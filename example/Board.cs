@@ -14,7 +14,6 @@ public class Board
     public Creep meleePrefab;
     public HunterCreep hunterPrefab;
     public Hero hero;
-    public Animator heroAnimator;
     public ArmorStatusLogic armor;
     public StrengthStatusLogic strength;
     public HealOnKillStatusLogic healOnKill;
@@ -28,16 +27,9 @@ public class Board
         board.healOnKill = new HealOnKillStatusLogic();
         board.revival = new RevivalStatusLogic { endsOnTrigger = true };
 
-        var cameraObject = Inactive("Main Camera", Vector3.zero);
-        board.camera = cameraObject.AddComponent<Camera>();
-        board.camera.orthographic = true;
-        cameraObject.SetActive(true);
-        var borderline = Inactive("Borderline", Vector3.zero);
-        borderline.AddComponent<BorderlineController>();
-        borderline.SetActive(true);
-        var cheats = Inactive("Cheat Tool", Vector3.zero);
-        cheats.AddComponent<CheatTool>();
-        cheats.SetActive(true);
+        board.camera = MakeCamera();
+        Inactive("Borderline", Vector3.zero).AddComponent<BorderlineController>().gameObject.SetActive(true);
+        Inactive("Cheat Tool", Vector3.zero).AddComponent<CheatTool>().gameObject.SetActive(true);
 
         foreach (var isDark in new[] { false, true })
         {
@@ -58,38 +50,66 @@ public class Board
 
         var hunterData = Data(true, 8, 1.2f, 3, new AttackData { damage = 2, range = 3, cooldown = 1.5f, reach = AttackData.Reach.All, statusToApply = new List<StatusLogic> { board.armor } });
         hunterData.initialStatuses = new List<StatusLogic> { board.strength, board.healOnKill };
-        board.hunterPrefab = MakeCreep<HunterCreep, ProjectileAttackBehaviour>("Hunter", hunterData, Vector3.zero);
-        var shooter = board.hunterPrefab.GetComponent<ProjectileAttackBehaviour>();
-        shooter.spawnPoint = Child("Muzzle", board.hunterPrefab.gameObject, new Vector3(0, .4f)).transform;
-        shooter.damageArea = .7f;
+        board.hunterPrefab = MakeHunter(hunterData, Vector3.zero);
+        board.hunterPrefab.GetComponent<ProjectileAttackBehaviour>().damageArea = .7f;
+        board.darkSpawner = MakeSpawner(board.hunterPrefab, new Vector3(13, 0), 1.5f, 1);
+
+        var heroData = Data(false, 1, 3, 0, new AttackData { damage = 3, statusToApply = new List<StatusLogic> { board.armor } });
+        heroData.initialStatuses = new List<StatusLogic> { board.strength };
+        board.hero = MakeHero(heroData, new Vector3(-2, -2));
+        return board;
+    }
+
+    public static Camera MakeCamera()
+    {
+        var cameraObject = Inactive("Main Camera", Vector3.zero);
+        var camera = cameraObject.AddComponent<Camera>();
+        camera.orthographic = true;
+        cameraObject.SetActive(true);
+        return camera;
+    }
+
+    /// <summary>
+    /// An active hero with its input, its view (an Animator and the light and dark sprites) and a melee
+    /// attack; a main camera must be loaded first.
+    /// </summary>
+    public static Hero MakeHero(CreepData moveAndAttackData, Vector3 position)
+    {
+        var heroObject = Inactive("Hero", position);
+        var hero = heroObject.AddComponent<Hero>();
+        heroObject.AddComponent<MeleeAttackBehaviour>();
+        var view = heroObject.AddComponent<TemporaryHeroView>();
+        Engine.SetField(view, "animator", heroObject.AddComponent<Animator>());
+        Engine.SetField(view, "spriteRendererLight", heroObject.AddComponent<SpriteRenderer>());
+        Engine.SetField(view, "spriteRendererDark", heroObject.AddComponent<SpriteRenderer>());
+        Engine.SetField(hero, "view", view);
+        Engine.SetField(hero, "input", heroObject.AddComponent<HeroInput>());
+        Engine.SetField(hero, "moveAndAttackData", moveAndAttackData);
+        heroObject.SetActive(true);
+        return hero;
+    }
+
+    /// <summary>
+    /// An inactive ranged HunterCreep, shooting from a child at projectiles that have an arc, a view
+    /// child and a blank hit effect.
+    /// </summary>
+    public static HunterCreep MakeHunter(CreepData data, Vector3 position)
+    {
+        var hunter = MakeCreep<HunterCreep, ProjectileAttackBehaviour>("Hunter", data, position);
+        var shooter = hunter.GetComponent<ProjectileAttackBehaviour>();
+        shooter.spawnPoint = Child("Muzzle", hunter.gameObject, new Vector3(0, .4f)).transform;
         var projectile = Inactive("Projectile", Vector3.zero);
         shooter.projectilePrefab = projectile.AddComponent<Projectile>();
         Engine.SetField(shooter.projectilePrefab, "view", Child("View", projectile, Vector3.zero).transform);
         Engine.SetField(shooter.projectilePrefab, "hitEffect", Inactive("Hit", Vector3.zero));
         Engine.SetField(shooter.projectilePrefab, "arc", 1f);
-        board.darkSpawner = MakeSpawner(board.hunterPrefab, new Vector3(13, 0), 1.5f, 1);
-
-        var heroObject = Inactive("Hero", new Vector3(-2, -2));
-        board.hero = heroObject.AddComponent<Hero>();
-        heroObject.AddComponent<MeleeAttackBehaviour>();
-        var view = heroObject.AddComponent<TemporaryHeroView>();
-        board.heroAnimator = heroObject.AddComponent<Animator>();
-        Engine.SetField(view, "animator", board.heroAnimator);
-        Engine.SetField(view, "spriteRendererLight", heroObject.AddComponent<SpriteRenderer>());
-        Engine.SetField(view, "spriteRendererDark", heroObject.AddComponent<SpriteRenderer>());
-        Engine.SetField(board.hero, "view", view);
-        Engine.SetField(board.hero, "input", heroObject.AddComponent<HeroInput>());
-        var heroData = Data(false, 1, 3, 0, new AttackData { damage = 3, statusToApply = new List<StatusLogic> { board.armor } });
-        heroData.initialStatuses = new List<StatusLogic> { board.strength };
-        Engine.SetField(board.hero, "moveAndAttackData", heroData);
-        heroObject.SetActive(true);
-        return board;
+        return hunter;
     }
 
     /// <summary>
     /// Creep data with an upgrade for level 2 and above: twice the health, one more damage.
     /// </summary>
-    private static CreepData Data(bool isDark, int health, float speed, int score, AttackData attack)
+    public static CreepData Data(bool isDark, int health, float speed, int score, AttackData attack)
     {
         var upgradeAttack = new AttackData { damage = attack.damage + 1, range = attack.range, cooldown = attack.cooldown, reach = attack.reach, statusToApply = attack.statusToApply };
         var upgrade = new CreepData { isDark = isDark, health = health * 2, speed = speed, score = score * 2, attackData = upgradeAttack };
@@ -100,7 +120,7 @@ public class Board
     /// An inactive creep with what every creep has: collider, mover, animator, attack, a Head, and a
     /// sound child with its AudioSource and blank clips.
     /// </summary>
-    private static T MakeCreep<T, TAttack>(string name, CreepData data, Vector3 position) where T : Creep, new() where TAttack : AttackBehaviour, new()
+    public static T MakeCreep<T, TAttack>(string name, CreepData data, Vector3 position) where T : Creep, new() where TAttack : AttackBehaviour, new()
     {
         var creepObject = Inactive(name, position);
         creepObject.AddComponent<CircleCollider2D>().radius = .3f;
@@ -118,7 +138,7 @@ public class Board
         return creep;
     }
 
-    private static CreepSpawner MakeSpawner(Creep prefab, Vector3 position, float interval, int amount)
+    public static CreepSpawner MakeSpawner(Creep prefab, Vector3 position, float interval, int amount)
     {
         var spawnerObject = Inactive(prefab.gameObject.name + " Spawner", position);
         var spawner = spawnerObject.AddComponent<CreepSpawner>();

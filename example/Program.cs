@@ -44,7 +44,8 @@ public static class Program
         Console.WriteLine($"time {Time.time:0.00} s, time scale {Time.timeScale}");
         Console.WriteLine($"front line edge {BorderlineController.edge:0.00}");
         var hero = board.hero;
-        Console.WriteLine($"hero at {(Vector2)hero.transform.position}, {(hero.IsDark ? "dark" : "light")}; view isDark {board.heroAnimator.GetBool("isDark")}, isNeutral {board.heroAnimator.GetBool("isNeutral")}");
+        var view = hero.GetComponent<Animator>();
+        Console.WriteLine($"hero at {(Vector2)hero.transform.position}, {(hero.IsDark ? "dark" : "light")}; view isDark {view.GetBool("isDark")}, isNeutral {view.GetBool("isNeutral")}");
         foreach (var creep in CreepManager.Instance.GetCreeps())
             Console.WriteLine($"  {Describe(creep)} level {creep.Level} health {creep.Health}{string.Concat(creep.statusList.Select(s => $", {s.logic.GetType().Name.Replace("StatusLogic", "")} {s.value}"))}");
         deaths.ForEach(Console.WriteLine);

@@ -27,7 +27,7 @@ public abstract class Unit : MonoBehaviour
     /// </summary>
     public Transform Head => head;
 
-    protected bool CanAttack => target && target.IsAlive && attackBehaviour.CanAttack(this, target);
+    protected bool CanAttack => target && attackBehaviour.CanAttack(this, target);
 
     protected virtual void Awake()
     {
