@@ -6,28 +6,19 @@ using UnityEngine;
 /// The board, built the way the engine loads a scene: each object inactive, its components added and
 /// their fields set, then activated. Prefabs stay inactive. Art and sound are blank placeholders.
 /// </summary>
-public class Board
+public static class Board
 {
-    public Camera camera;
-    public Creep lightCastle, darkCastle;
-    public CreepSpawner lightSpawner, darkSpawner;
-    public Creep meleePrefab;
-    public HunterCreep hunterPrefab;
-    public Hero hero;
-    public ArmorStatusLogic armor;
-    public StrengthStatusLogic strength;
-    public HealOnKillStatusLogic healOnKill;
-    public RevivalStatusLogic revival;
-
-    public static Board Load()
+    /// <summary>
+    /// Loads the board and returns its hero.
+    /// </summary>
+    public static Hero Load()
     {
-        var board = new Board();
-        board.armor = new ArmorStatusLogic();
-        board.strength = new StrengthStatusLogic { antiStatus = board.armor };
-        board.healOnKill = new HealOnKillStatusLogic();
-        board.revival = new RevivalStatusLogic { endsOnTrigger = true };
+        var armor = new ArmorStatusLogic();
+        var strength = new StrengthStatusLogic { antiStatus = armor };
+        var healOnKill = new HealOnKillStatusLogic();
+        var revival = new RevivalStatusLogic { endsOnTrigger = true };
 
-        board.camera = MakeCamera();
+        MakeCamera();
         Inactive("Borderline", Vector3.zero).AddComponent<BorderlineController>().gameObject.SetActive(true);
         Inactive("Cheat Tool", Vector3.zero).AddComponent<CheatTool>().gameObject.SetActive(true);
 
@@ -35,38 +26,29 @@ public class Board
         {
             var castleData = Data(isDark, 100, 0, 5, new AttackData { damage = 1 });
             castleData.targetType = CreepData.TargetType.Base;
-            var castle = MakeCreep<Creep, MeleeAttackBehaviour>("Castle", castleData, new Vector3(isDark ? 15 : -15, 0));
-            castle.gameObject.SetActive(true);
-            if (isDark)
-                board.darkCastle = castle;
-            else
-                board.lightCastle = castle;
+            MakeCreep<Creep, MeleeAttackBehaviour>("Castle", castleData, new Vector3(isDark ? 15 : -15, 0)).gameObject.SetActive(true);
         }
 
-        var meleeData = Data(false, 10, 1.5f, 2, new AttackData { damage = 2, range = .3f, statusToApply = new List<StatusLogic> { board.strength } });
-        meleeData.initialStatuses = new List<StatusLogic> { board.armor, board.revival };
-        board.meleePrefab = MakeCreep<Creep, MeleeAttackBehaviour>("Melee", meleeData, Vector3.zero);
-        board.lightSpawner = MakeSpawner(board.meleePrefab, new Vector3(-13, 0), 2, 2);
+        var meleeData = Data(false, 10, 1.5f, 2, new AttackData { damage = 2, range = .3f, statusToApply = new List<StatusLogic> { strength } });
+        meleeData.initialStatuses = new List<StatusLogic> { armor, revival };
+        MakeSpawner(MakeCreep<Creep, MeleeAttackBehaviour>("Melee", meleeData, Vector3.zero), new Vector3(-13, 0), 2, 2);
 
-        var hunterData = Data(true, 8, 1.2f, 3, new AttackData { damage = 2, range = 3, cooldown = 1.5f, reach = AttackData.Reach.All, statusToApply = new List<StatusLogic> { board.armor } });
-        hunterData.initialStatuses = new List<StatusLogic> { board.strength, board.healOnKill };
-        board.hunterPrefab = MakeHunter(hunterData, Vector3.zero);
-        board.hunterPrefab.GetComponent<ProjectileAttackBehaviour>().damageArea = .7f;
-        board.darkSpawner = MakeSpawner(board.hunterPrefab, new Vector3(13, 0), 1.5f, 1);
+        var hunterData = Data(true, 8, 1.2f, 3, new AttackData { damage = 2, range = 3, cooldown = 1.5f, reach = AttackData.Reach.All, statusToApply = new List<StatusLogic> { armor } });
+        hunterData.initialStatuses = new List<StatusLogic> { strength, healOnKill };
+        var hunterPrefab = MakeHunter(hunterData, Vector3.zero);
+        hunterPrefab.GetComponent<ProjectileAttackBehaviour>().damageArea = .7f;
+        MakeSpawner(hunterPrefab, new Vector3(13, 0), 1.5f, 1);
 
-        var heroData = Data(false, 1, 3, 0, new AttackData { damage = 3, statusToApply = new List<StatusLogic> { board.armor } });
-        heroData.initialStatuses = new List<StatusLogic> { board.strength };
-        board.hero = MakeHero(heroData, new Vector3(-2, -2));
-        return board;
+        var heroData = Data(false, 1, 3, 0, new AttackData { damage = 3, statusToApply = new List<StatusLogic> { armor } });
+        heroData.initialStatuses = new List<StatusLogic> { strength };
+        return MakeHero(heroData, new Vector3(-2, -2));
     }
 
-    public static Camera MakeCamera()
+    public static void MakeCamera()
     {
         var cameraObject = Inactive("Main Camera", Vector3.zero);
-        var camera = cameraObject.AddComponent<Camera>();
-        camera.orthographic = true;
+        cameraObject.AddComponent<Camera>().orthographic = true;
         cameraObject.SetActive(true);
-        return camera;
     }
 
     /// <summary>
@@ -107,12 +89,11 @@ public class Board
     }
 
     /// <summary>
-    /// Creep data with an upgrade for level 2 and above: twice the health, one more damage.
+    /// Creep data with an upgrade for level 2 and above: twice the health and the score.
     /// </summary>
     public static CreepData Data(bool isDark, int health, float speed, int score, AttackData attack)
     {
-        var upgradeAttack = new AttackData { damage = attack.damage + 1, range = attack.range, cooldown = attack.cooldown, reach = attack.reach, statusToApply = attack.statusToApply };
-        var upgrade = new CreepData { isDark = isDark, health = health * 2, speed = speed, score = score * 2, attackData = upgradeAttack };
+        var upgrade = new CreepData { isDark = isDark, health = health * 2, speed = speed, score = score * 2, attackData = attack };
         return new CreepData { isDark = isDark, health = health, speed = speed, score = score, attackData = attack, upgrade = upgrade };
     }
 

@@ -17,7 +17,7 @@ public static class Program
         var deaths = new List<string>();
         CreepManager.Instance.CreepAdded += creep => creep.Death += () =>
             deaths.Add($"died: {Describe(creep)}, score {creep.Score}");
-        var board = Board.Load();
+        var hero = Board.Load();
         Console.WriteLine(Commands);
 
         string line;
@@ -28,7 +28,7 @@ public static class Program
             {
                 for (var i = 0; i < Math.Round(seconds * 60); i++)
                     Engine.Step();
-                PrintState(board, deaths);
+                PrintState(hero, deaths);
             }
             else if (words.Length == 3 && words[0] == "click" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var x) && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var y))
                 Input.PressMouseButton(1, new Vector3(x, y));
@@ -39,11 +39,10 @@ public static class Program
         }
     }
 
-    private static void PrintState(Board board, List<string> deaths)
+    private static void PrintState(Hero hero, List<string> deaths)
     {
         Console.WriteLine($"time {Time.time:0.00} s, time scale {Time.timeScale}");
         Console.WriteLine($"front line edge {BorderlineController.edge:0.00}");
-        var hero = board.hero;
         var view = hero.GetComponent<Animator>();
         Console.WriteLine($"hero at {(Vector2)hero.transform.position}, {(hero.IsDark ? "dark" : "light")}; view isDark {view.GetBool("isDark")}, isNeutral {view.GetBool("isNeutral")}");
         foreach (var creep in CreepManager.Instance.GetCreeps())
