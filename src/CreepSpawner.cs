@@ -71,7 +71,7 @@ public class CreepSpawner : MonoBehaviour
 
         for (var i = 0; i < count; i++)
         {
-            creeps[i] = Instantiate(creepPrefab, position + (Vector3)Random.insideUnitCircle * radius, Quaternion.identity);
+            creeps[i] = Instantiate(creepPrefab, position + (Vector3)Random.insideUnitCircle * radius, Quaternion.identity, creepsParent);
             creeps[i].Level = CreepLevel;
         }
 
@@ -80,7 +80,9 @@ public class CreepSpawner : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Removes the prefab key even if another spawner owns the entry.
-        spawners.Remove(creepPrefab);
+        if (spawners.TryGetValue(creepPrefab, out var spawner) && spawner == this)
+        {
+            spawners.Remove(creepPrefab);
+        }
     }
 }
