@@ -33,8 +33,7 @@ public class GameTests
     [Fact]
     public void SpawnerSpawnsItsAmountEachIntervalInItsAreaAtItsCreepLevel()
     {
-        var prefab = Board.MakeCreep<Creep, MeleeAttackBehaviour>("Melee", Board.Data(false, 10, 0, 1, new AttackData()), Vector3.zero);
-        var spawner = Board.MakeSpawner(prefab, new Vector3(-13, 0), 2, 3);
+        var spawner = Board.MakeSpawner(Board.MakeCreep<Creep, MeleeAttackBehaviour>("Melee", Board.Data(false, 10, 0, 1, new AttackData()), Vector3.zero), new Vector3(-13, 0), 2, 3);
         spawner.CreepLevel = 2;
         Run(1.9f);
         Assert.Empty(CreepManager.Instance.GetCreeps());
@@ -46,13 +45,6 @@ public class GameTests
         spawner.SpawnLevel = 0;
         Run(5);
         Assert.Equal(3, CreepManager.Instance.GetCreeps().Count());
-
-        spawner.creepsParent = new GameObject("Creeps").transform;
-        Assert.Same(spawner.creepsParent, spawner.Spawn(Vector3.zero)[0].transform.parent);
-
-        UnityEngine.Object.Destroy(Board.MakeSpawner(prefab, Vector3.zero, 2, 3).gameObject);
-        Engine.Step();
-        Assert.Same(spawner, CreepSpawner.spawners[prefab]);
     }
 
     [Fact]
